@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Enums;
+using static Enums;
 
 public class FinishTrigger : MonoBehaviour
 {

@@ -95,14 +95,14 @@ public class Settings : MonoBehaviour
 		cbControllerMode.items.Clear ();
 		cbControllerMode.items.Add(GameManager.tiltAccelerometer);
 		cbControllerMode.items.Add(GameManager.manual);
-		GameManager.gameControllerMode = (gameControllerMode == 0) ? Enums.ControllerMode.GCM_ACELLEROMETER : Enums.ControllerMode.GCM_MANUAL;
+		GameManager.gameControllerMode = (gameControllerMode == 0) ? Enums.ControllerMode.Tilt : Enums.ControllerMode.Manual;
 		cbControllerMode.value = (gameControllerMode == 0) ? GameManager.tiltAccelerometer : GameManager.manual;
 	}
 	
 	private void OnControllerModeSelectionChange() {
 		// A value not in the list gives -1, which maps to manual and is saved as -1.
 		gameControllerMode = cbControllerMode.items.IndexOf(cbControllerMode.value);
-		GameManager.gameControllerMode = (gameControllerMode == 0) ? Enums.ControllerMode.GCM_ACELLEROMETER : Enums.ControllerMode.GCM_MANUAL;
+		GameManager.gameControllerMode = (gameControllerMode == 0) ? Enums.ControllerMode.Tilt : Enums.ControllerMode.Manual;
 	}
 	
 	public void BackOnClick()
@@ -121,9 +121,10 @@ public class Settings : MonoBehaviour
 	
 	private void SaveSettings()
 	{
-		// Reads the sliders again so the stored volumes match what is shown.
+		// Reads the sliders and the toggle again so the stored values match what is shown.
 		GameManager.musicVolume = musicSlider.value;
 		GameManager.soundVolume = soundSlider.value;
+		GameManager.isAutomatic = cbAcceleration.value;
 		
 		PlayerPrefs.SetFloat("MusicVolume", GameManager.musicVolume);
 		PlayerPrefs.SetFloat("SoundVolume", GameManager.soundVolume);

@@ -97,6 +97,7 @@ public class Skier : MonoBehaviour
 	public List<UILabel> bonus = new List<UILabel> ();
 	private List<BonusDestroy> bonusScript = new List<BonusDestroy> ();
 	private int oldScore;
+	private int oldDistanceScore;
 	public float timeLeft;
 	private bool timeStop;
 	private bool isGameOver;
@@ -240,9 +241,9 @@ public class Skier : MonoBehaviour
 			NGUITools.SetActive (btnGasTilt.gameObject, false);
 		}
 
-		// Only hourly mode has a countdown. The coroutine only redraws the label, and UpdateTimer
+		// Only slalom mode has a countdown. The coroutine only redraws the label, and UpdateTimer
 		// in Update does the counting.
-		if (GameManager.gameModeType == Enums.GameMode.hourly) {
+		if (GameManager.gameModeType == Enums.GameMode.slalom) {
 			StartCoroutine (UpdateTimerCoroutine ());
 		}
 		StartCoroutine (StartGame ());
@@ -323,7 +324,7 @@ public class Skier : MonoBehaviour
 		// speed is only the target; the wheel torque below pushes the real body toward it.
 		speed = Mathf.Clamp (speed, minSpeed, maxSpeed);
 
-		if (GameManager.gameModeType == Enums.GameMode.hourly) {
+		if (GameManager.gameModeType == Enums.GameMode.slalom) {
 			UpdateTimer ();
 		}
 
@@ -525,10 +526,12 @@ public class Skier : MonoBehaviour
 			oldSpeed = speed;
 		}
 
-		// Score is recomputed from scratch each step: 50 per level plus 10 per 100 units of z
-		// travelled. Example: level 2 and 1530 units give 100 + 150 = 250.
+		// Score follows 50 per level plus 10 per 100 units of z travelled, and keeps the bonuses
+		// added on top. Example: level 2 and 1530 units give 100 + 150 = 250.
 		roadDistance = (int)Mathf.Round ((thisTransform.position.z - startZ) / 100f);
-		score = (int)Mathf.Round (GameManager.level * 50 + roadDistance * 10);
+		int distanceScore = (int)Mathf.Round (GameManager.level * 50 + roadDistance * 10);
+		score += distanceScore - oldDistanceScore;
+		oldDistanceScore = distanceScore;
 
 		if (score != oldScore) {
 			lblScore.text = score.ToStringLookup ();

@@ -28,7 +28,7 @@ public class SplashScreen : MonoBehaviour {
 	private void LoadSettings()
 	{
 		// The second arguments are the defaults used when nothing has been saved yet.
-		GameManager.level 		= PlayerPrefs.GetInt("Level", 1);
+		GameManager.level 		= PlayerPrefs.GetInt("GameLevel", 1);
 		GameManager.musicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.8f);
 		GameManager.soundVolume = PlayerPrefs.GetFloat("SoundVolume", 0.8f);
 		GameManager.isAutomatic = PlayerPrefsX.GetBool("Acceleration", false);
@@ -36,8 +36,8 @@ public class SplashScreen : MonoBehaviour {
 		GameManager.isFirstBootBrake = PlayerPrefs.GetInt ("isFirstBootBrake", 1);
 
 		int gameControllerModeIdx = PlayerPrefs.GetInt("GameControllerMode", 0);
-		// Any stored value other than 0 selects TILT.
-		GameManager.gameControllerMode = (gameControllerModeIdx == 0) ? Enums.ControllerMode.SWIPE : Enums.ControllerMode.TILT;
+		// As Settings saves it: 0 selects Tilt, any other stored value Manual.
+		GameManager.gameControllerMode = (gameControllerModeIdx == 0) ? Enums.ControllerMode.Tilt : Enums.ControllerMode.Manual;
 	}
 
 	private void OnGUI()
