@@ -15,14 +15,19 @@ public class Player
 		Engine.Boot (platform, dataPath, Scenes.Build, "Splash");
 	}
 
-	public static void Main (string[] args)
+	public static int Main (string[] args)
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		var platform = args.Length > 0 ? Enum.Parse<RuntimePlatform> (args [0]) : RuntimePlatform.LinuxPlayer;
+		var platform = RuntimePlatform.LinuxPlayer;
+		if (args.Length > 0 && !Enum.TryParse (args [0], out platform)) {
+			Console.Error.WriteLine ("usage: dotnet run --project player [-- Android | IPhonePlayer]");
+			return 2;
+		}
 		var player = new Player (platform, Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "downhill-player"));
 		string line;
 		while ((line = Console.ReadLine ()) != null && player.Run (line)) {
 		}
+		return 0;
 	}
 
 	/// <summary>Runs one command; false once the player has ended.</summary>

@@ -40,54 +40,38 @@ public class EventDelegate
 	}
 }
 
-public class UISlider : MonoBehaviour
+/// <summary>The value of a slider, toggle or popup list, whose onChange delegates run when it changes.</summary>
+public abstract class UIValueControl<T> : MonoBehaviour
 {
-	float current;
+	T current;
 	public List<EventDelegate> onChange = new List<EventDelegate> ();
 
-	public float value {
+	public T value {
 		get { return current; }
 		set {
-			value = Mathf.Clamp01 (value);
-			if (current == value)
+			value = Limit (value);
+			if (EqualityComparer<T>.Default.Equals (current, value))
 				return;
 			current = value;
 			EventDelegate.Execute (onChange);
 		}
 	}
+
+	protected virtual T Limit (T value) { return value; }
 }
 
-public class UIToggle : MonoBehaviour
+public class UISlider : UIValueControl<float>
 {
-	bool current;
-	public List<EventDelegate> onChange = new List<EventDelegate> ();
-
-	public bool value {
-		get { return current; }
-		set {
-			if (current == value)
-				return;
-			current = value;
-			EventDelegate.Execute (onChange);
-		}
-	}
+	protected override float Limit (float value) { return Mathf.Clamp01 (value); }
 }
 
-public class UIPopupList : MonoBehaviour
+public class UIToggle : UIValueControl<bool>
 {
-	string current;
+}
+
+public class UIPopupList : UIValueControl<string>
+{
 	public List<string> items = new List<string> ();
-	public List<EventDelegate> onChange = new List<EventDelegate> ();
-
-	public string value {
-		get { return current; }
-		set {
-			if (current == value)
-				return;
-			current = value;
-			EventDelegate.Execute (onChange);
-		}
-	}
 }
 
 public static class NGUITools

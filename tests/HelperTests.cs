@@ -70,11 +70,12 @@ public class HelperTests
 		}
 	}
 
+	/// <summary>The 4 x 4 target read back and decoded from PNG, top row first.</summary>
 	static byte[] Pixels (RenderTexture target)
 	{
 		RenderTexture.active = target;
-		var copy = new Texture2D (target.width, target.height);
-		copy.ReadPixels (new Rect (0, 0, target.width, target.height), 0, 0);
+		var copy = new Texture2D (4, 4);
+		copy.ReadPixels (new Rect (0, 0, 4, 4), 0, 0);
 		return ImageResult.FromMemory (copy.EncodeToPNG (), ColorComponents.RedGreenBlueAlpha).Data;
 	}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 1f; } }
+		internal float length { get { return 1f; } }
 		public AudioClip (string name) { this.name = name; }
 	}
 

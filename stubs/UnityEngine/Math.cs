@@ -55,7 +55,7 @@ namespace UnityEngine
 		}
 		static float Degrees (float radians) { return ((radians * Mathf.Rad2Deg) % 360f + 360f) % 360f; }
 
-		public static Quaternion Inverse (Quaternion q) { return From (N.Quaternion.Inverse (q.ToNumerics ())); }
+		internal static Quaternion Inverse (Quaternion q) { return From (N.Quaternion.Inverse (q.ToNumerics ())); }
 		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) { return From (N.Quaternion.Slerp (a.ToNumerics (), b.ToNumerics (), Mathf.Clamp01 (t))); }
 
 		/// <summary>The rotation whose forward (z) axis is forward and whose y axis lies toward upwards.</summary>
@@ -90,10 +90,10 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		internal const float Deg2Rad = (float)(Math.PI / 180.0);
+		internal const float Rad2Deg = (float)(180.0 / Math.PI);
 		public static float Clamp (float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-		public static float Clamp01 (float value) { return Clamp (value, 0f, 1f); }
+		internal static float Clamp01 (float value) { return Clamp (value, 0f, 1f); }
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Max (float a, float b) { return Math.Max (a, b); }
 		public static float Min (float a, float b) { return Math.Min (a, b); }

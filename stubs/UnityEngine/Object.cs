@@ -57,7 +57,7 @@ namespace UnityEngine
 			Engine.objects.Add (this);
 		}
 
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive (bool value)
 		{
@@ -102,20 +102,16 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		public bool CompareTag (string tag) { return gameObject.CompareTag (tag); }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
 		public Component GetComponent (string type) { return gameObject.GetComponent (type); }
 		public Component GetComponentInChildren (Type type)
 		{
 			if (!gameObject.activeInHierarchy)
 				return null;
-			return GetComponent (type) ?? transform.children.Select (c => c.GetComponentInChildren (type)).FirstOrDefault (c => c != null);
+			return gameObject.GetComponent (type) ?? transform.children.Select (c => c.GetComponentInChildren (type)).FirstOrDefault (c => c != null);
 		}
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
-		public Camera camera { get { return GetComponent<Camera> (); } }
-		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 	}
 
 	public class Behaviour : Component
@@ -155,7 +151,7 @@ namespace UnityEngine
 				rotation = r;
 			}
 		}
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Vector3 position {
 			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint (localPosition); }

@@ -14,8 +14,8 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width { get; }
-		public int height { get; }
+		internal int width { get; }
+		internal int height { get; }
 		internal readonly Color[] pixels;
 
 		protected Texture (int width, int height)
