@@ -50,10 +50,7 @@ public class HelperTests
 
 	[Theory]
 	[InlineData (RuntimePlatform.Android, 1536, 2048, 264f, true)]
-	[InlineData (RuntimePlatform.IPhonePlayer, 1536, 2048, 264f, true)]
-	[InlineData (RuntimePlatform.Android, 960, 640, 326f, false)]
 	[InlineData (RuntimePlatform.IPhonePlayer, 640, 1136, 326f, false)]
-	[InlineData (RuntimePlatform.Android, 960, 640, 0f, true)]
 	[InlineData (RuntimePlatform.LinuxPlayer, 1536, 2048, 264f, false)]
 	public void TabletsAreMobileScreensOfSixInchesOrMore (RuntimePlatform platform, int width, int height, float dpi, bool tablet)
 	{

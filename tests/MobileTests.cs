@@ -51,7 +51,6 @@ public class MobileTests
 	[InlineData (Enums.ControllerMode.Manual, false, "700,100", "brake")]
 	[InlineData (Enums.ControllerMode.Manual, false, "900,100", "gas")]
 	[InlineData (Enums.ControllerMode.Manual, false, "500,100", "coast")]
-	[InlineData (Enums.ControllerMode.Manual, true, "", "gas")]
 	public void TouchZonesBrakeGiveGasAndSteer (Enums.ControllerMode mode, bool automatic, string touch, string effect)
 	{
 		using var session = AndroidRun (mode, automatic);

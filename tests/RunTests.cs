@@ -217,6 +217,7 @@ public class RunTests
 		session.Run ("wait 1", "click PlayOnClick", "wait 0.1");
 		var rig = new GameObject ("CarCamera");
 		rig.SetActive (false);
+		rig.AddComponent<Camera> ();
 		var car = rig.AddComponent<CarCamera> ();
 		car.targetTransform = Session.Skier.transform;
 		car.angleSmooth = car.distanceSmooth = 5f;
@@ -242,6 +243,7 @@ public class RunTests
 		using var session = Slalom ();
 		var rig = new GameObject ("SmoothFollow");
 		rig.SetActive (false);
+		rig.AddComponent<Camera> ();
 		rig.AddComponent<SmoothFollow> ().target = Session.Skier.transform;
 		rig.SetActive (true);
 		Session.Skier.transform.rotation = Quaternion.Euler (0f, 90f, 0f);
