@@ -3,7 +3,6 @@
 // purchase is ever offered, so GoogleMobileAdsDemoHandler, the plugin's sample purchase handler,
 // never completes one.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -12,14 +11,10 @@ namespace GoogleMobileAds.Api
 	{
 		AdRequest () { }
 
+		/// <summary>The stand-in service shows no real ads, so the extras change nothing.</summary>
 		public class Builder
 		{
-			readonly Dictionary<string, string> extras = new Dictionary<string, string> ();
-			public Builder AddExtra (string key, string value)
-			{
-				extras [key] = value;
-				return this;
-			}
+			public Builder AddExtra (string key, string value) { return this; }
 			public AdRequest Build () { return new AdRequest (); }
 		}
 	}

@@ -32,7 +32,7 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public float x, y, z, w;
-		public Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion (0f, 0f, 0f, 1f); } }
 
 		N.Quaternion ToNumerics () { return new N.Quaternion (x, y, z, w); }
@@ -127,7 +127,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
+		int value;
 		public static implicit operator int (LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask (int value) { return new LayerMask { value = value }; }
 	}

@@ -164,7 +164,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint (Vector3 point) { return position + rotation * point; }
+		internal Vector3 TransformPoint (Vector3 point) { return position + rotation * point; }
 		public Vector3 TransformPoint (float x, float y, float z) { return TransformPoint (new Vector3 (x, y, z)); }
 		public void LookAt (Transform target) { LookAt (target, Vector3.up); }
 		public void LookAt (Transform target, Vector3 worldUp) { rotation = Quaternion.LookRotation (target.position - position, worldUp); }
