@@ -23,7 +23,7 @@ public class Player
 			Console.Error.WriteLine ("usage: dotnet run --project player [-- Android | IPhonePlayer]");
 			return 2;
 		}
-		var player = new Player (platform, Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "downhill-player"));
+		var player = new Player (platform, Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "downhill-player"));
 		string line;
 		while ((line = Console.ReadLine ()) != null && player.Run (line)) {
 		}
@@ -72,14 +72,18 @@ public class Player
 			break;
 		case "enter":
 		case "exit":
-			var collider = Find (args.Length > 1 ? args [1] : "Skier").GetComponent<Collider> ();
+			var other = Find (args.Length > 1 ? args [1] : "Skier");
+			var collider = other.GetComponent<Collider> () ?? throw new ArgumentException (other.name + " has no collider");
 			Send (Find (args [0]), command == "enter" ? "OnTriggerEnter" : "OnTriggerExit", collider);
 			break;
 		case "hit":
 			Send (Find ("Skier"), "OnCollisionEnter", new Collision (Find (args [0])));
 			break;
 		case "move":
-			Find (args [0]).transform.position = Point (args);
+			var moved = Find (args [0]).transform;
+			moved.position = Point (args);
+			if (args.Length > 4)
+				moved.rotation = Quaternion.Euler (0f, Number (args [4]), 0f);
 			break;
 		case "push":
 			Find (args [0]).GetComponent<Rigidbody> ().velocity = Point (args);

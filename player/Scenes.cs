@@ -46,7 +46,7 @@ public static class Scenes
 	{
 		var menu = Make ("MainMenu");
 		menu.AddComponent<MainMenu> ();
-		Sounds (menu);
+		menu.AddComponent<SoundController> ().selectSound = new AudioClip ("select");
 		var ui = Make ("UI Root").transform;
 		Button ("btnPlay", ui, "lblPlay");
 		Button ("btnTest", ui, "lblTest", "Test");
@@ -67,7 +67,7 @@ public static class Scenes
 	{
 		var settings = Make ("Settings");
 		settings.AddComponent<Settings> ();
-		Sounds (settings);
+		settings.AddComponent<SoundController> ().selectSound = new AudioClip ("select");
 		var ui = Make ("UI Root").transform;
 		Label ("lblMusic", ui, GameManager.music);
 		Make ("MusicSlider", ui).AddComponent<UISlider> ();

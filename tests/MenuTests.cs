@@ -29,6 +29,7 @@ public class MenuTests
 		Assert.Matches ("interstitial .* loaded", printed);
 		Assert.Contains ("scene MainMenu", printed);
 		Assert.Contains ("playing MusicManager: music", printed);
+		Assert.DoesNotContain ("audioSkier", printed);
 		Assert.Contains ("lblPlay: Play", printed);
 		Assert.Contains ("lblSettings: Settings", printed);
 		Assert.DoesNotContain ("pnlMessage", printed);

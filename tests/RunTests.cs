@@ -177,7 +177,8 @@ public class RunTests
 		Assert.True (Session.Skier.thisRigidbody.velocity.y < -5f);
 		session.Run ("enter FlyTrigger Road0");
 		Assert.False (Session.Skier.isFly);
-		Session.Skier.transform.rotation = Quaternion.Euler (0f, 40f, 0f);
+		session.Run ("move Skier 0 0 0 40");
+		Assert.Equal (40f, Session.Skier.transform.eulerAngles.y, 1);
 		session.Run ("hit Wall0");
 		Assert.Equal (Quaternion.identity, Session.Skier.transform.rotation);
 	}

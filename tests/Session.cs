@@ -6,7 +6,7 @@ using Xunit;
 // Game state is static (GameManager), so the tests run one at a time.
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-/// <summary>The player started as a user starts it, in its own data folder, keeping what it prints.</summary>
+/// <summary>The player started as a user starts it, in its own data folder (none yet on a first run), keeping what it prints.</summary>
 public sealed class Session : IDisposable
 {
 	readonly StringWriter output = new StringWriter ();
@@ -16,7 +16,7 @@ public sealed class Session : IDisposable
 
 	public Session (RuntimePlatform platform = RuntimePlatform.LinuxPlayer, string dataPath = null)
 	{
-		this.dataPath = dataPath ?? Directory.CreateTempSubdirectory ("downhill").FullName;
+		this.dataPath = dataPath ?? Path.Combine (Directory.CreateTempSubdirectory ("downhill").FullName, "data");
 		Console.SetOut (output);
 		player = new Player (platform, this.dataPath);
 	}

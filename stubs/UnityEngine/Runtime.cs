@@ -120,7 +120,6 @@ namespace UnityEngine
 		static void Set (string key, string value)
 		{
 			Values [key] = value;
-			Directory.CreateDirectory (Application.persistentDataPath);
 			File.WriteAllLines (FilePath, Values.Select (p => p.Key + "\t" + p.Value));
 		}
 
