@@ -101,8 +101,8 @@ public class AdMobManager : MonoBehaviour {
             RequestInterstitial();
         }
 
-        StopCoroutine(ShowInterstitial());
-        StartCoroutine(ShowInterstitial());
+        StopCoroutine("ShowInterstitial");
+        StartCoroutine("ShowInterstitial");
     }
 
 
@@ -122,6 +122,7 @@ public class AdMobManager : MonoBehaviour {
 
         if (interstitial != null) {
             interstitial.Destroy();
+            interstitial = null;
         }
     }
 

@@ -84,11 +84,11 @@ public static class GameManager
 	#region METHODS
 	public static Matrix4x4 AutoResize ()
 	{
-		// Each screen axis is divided by the other design axis; for 1920x1080 the ratio is (3,
-		// 1.6875) and the scale becomes (640, 960), the same for any screen size.
-		var resizeRatio = new Vector2 ((float)Screen.width / ScreenHeight, (float)Screen.height / ScreenWidth);
-		var resizeMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / resizeRatio.x,
-			1f * Screen.height / resizeRatio.y, 1));
+		// Each screen axis is divided by its design axis, and the GUI is scaled by that ratio; for
+		// 1920x1080 the scale is (2, 1.6875), and the 960x640 design screen gives (1, 1).
+		var resizeRatio = new Vector2 ((float)Screen.width / ScreenWidth, (float)Screen.height / ScreenHeight);
+		var resizeMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(resizeRatio.x,
+			resizeRatio.y, 1));
 		return resizeMatrix;
 	}
 	public static void AdjustGraphicsQuality ()

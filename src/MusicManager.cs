@@ -28,9 +28,9 @@ public class MusicManager : MonoBehaviour
 		
 		if(GameManager.soundOnOff == true)
 		{
-			// The AudioSource is created only when sound is on, a clip is set and the volume is
-			// above 0.
-			if(startMusic && GameManager.musicVolume > 0)
+			// The AudioSource is created when sound is on and a clip is set; it plays only when the
+			// volume is above 0, so a later SetMusicVolume can start it.
+			if(startMusic)
 			{
                 instance.audioSource = transform.gameObject.AddComponent<AudioSource>();
                 instance.audioSource.clip = startMusic;
@@ -38,7 +38,8 @@ public class MusicManager : MonoBehaviour
                 instance.audioSource.loop = true;
                 // Music plays at 45% of the stored setting, e.g. musicVolume 1 gives 0.45.
                 instance.audioSource.volume = GameManager.musicVolume * 0.45f;
-                instance.audioSource.Play();
+                if(GameManager.musicVolume > 0)
+                    instance.audioSource.Play();
 			}
 		}
 		
@@ -69,9 +70,11 @@ public class MusicManager : MonoBehaviour
 		if(instance.audioSource.isPlaying == true)
 			return;
 
-        // ignoretimescale keeps the fade running when Time.timeScale is 0. Play runs only when the
-        // tween completes.
-        iTween.AudioTo(instance.gameObject, iTween.Hash("time", time, "volume", GameManager.musicVolume * 0.45f, "oncompletetarget", instance.gameObject, "oncomplete", "PlayMusic", "ignoretimescale", true));
+        // ignoretimescale keeps the fade running when Time.timeScale is 0. Play runs first, from
+        // silence, so the volume is heard rising.
+        instance.audioSource.volume = 0f;
+        PlayMusic();
+        iTween.AudioTo(instance.gameObject, iTween.Hash("time", time, "volume", GameManager.musicVolume * 0.45f, "ignoretimescale", true));
 	}
 	
 	public void FadeOutMusic(float time)
@@ -83,7 +86,8 @@ public class MusicManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Called by name through iTween's oncomplete, so renaming breaks the fades.
+    /// The fade in calls this directly; PauseMusic is called by name through iTween's oncomplete, so
+    /// renaming it breaks the fade out.
     /// </summary>
     private void PlayMusic()
     {

@@ -331,8 +331,9 @@ public class Skier : MonoBehaviour
 		// Compares the body's real speed with the cap. Brake torque is 20 times the gap to
 		// maxSpeed times brakeFactor when braking or steering past 0.8. When coasting over the cap
 		// it is the gap alone. Example: 60 against 55 with brakeFactor 2 gives 200 braking and 10
-		// coasting.
+		// coasting. The motor drives only at or below the cap with no brake.
 		float currentSpeed = thisRigidbody.velocity.magnitude;
+		wheel.motorTorque = 0;
 		if (currentSpeed <= maxSpeed) {
 			if (isBrake || Mathf.Abs (moveHorizontal) > 0.8f) {
 				wheel.brakeTorque = Mathf.Abs (((currentSpeed - maxSpeed) * brakeFactor) * 20f);
@@ -356,9 +357,9 @@ public class Skier : MonoBehaviour
 		}
 
 		// Dead zone of 0.11. The steer angle shrinks as speed grows: at 20 the factor is 4/20 =
-		// 0.2.
+		// 0.2. Below speed 1 it is taken as 1, so a body at rest gets no infinite angle.
 		if (Mathf.Abs (moveHorizontal) > 0.11f) {
-			wheel.steerAngle = ((1f / (currentSpeed / 4)) * moveHorizontal * turnProgression) * Time.deltaTime;
+			wheel.steerAngle = ((1f / (Mathf.Max (currentSpeed, 1f) / 4)) * moveHorizontal * turnProgression) * Time.deltaTime;
 			thisRigidbody.AddRelativeTorque ((Vector3.up * moveHorizontal) * turnProgression * 2f * Time.deltaTime);
 		}
 
@@ -582,7 +583,7 @@ public class Skier : MonoBehaviour
 		if (!bonus [bonusCounter].gameObject.activeSelf) {
 			NGUITools.SetActive (bonus [bonusCounter].gameObject, true);
 		}
-		score += 10;
+		score += point;
 		bonusCounter++;
 		if (bonusCounter > bonus.Count - 1) {
 			bonusCounter = 0;
@@ -790,6 +791,7 @@ public class Skier : MonoBehaviour
 		screenTexture.Apply ();
 		
 		byte[] dataToSave = screenTexture.EncodeToPNG ();
+		Destroy (screenTexture);
 		// Named by local time to the second; two shares in the same second write the same file.
 		string destination = Path.Combine (Application.persistentDataPath, System.DateTime.Now.ToString ("yyyy-MM-dd-HHmmss") + ".png");
 		File.WriteAllBytes (destination, dataToSave);
@@ -809,7 +811,7 @@ public class Skier : MonoBehaviour
 			intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), " " + GameManager.productName + " NEW SCORE");
 			intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_SUBJECT"), "SUBJECT");
 
-			intentObject.Call<AndroidJavaObject> ("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject> ("setType", "image/png");
 
 			AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");

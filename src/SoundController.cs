@@ -138,9 +138,9 @@ public class SoundController : MonoBehaviour {
 	private void ApplySkierSound()
 	{
 		if (!skierSource.isPlaying) FadeInOutSound(skierSource, 1.0f, GameManager.soundVolume * 0.7f * 1.1f);
-		// Volume follows speed every fixed step. Speed 20 gives 0.5, and Unity caps volume at 1
-		// from speed 40 up.
-		skierSource.volume = skier.speed / 40.0f;
+		// Volume follows speed every fixed step, scaled by the sound setting. Speed 20 at
+		// soundVolume 1 gives 0.5, and Unity caps volume at 1 from speed 40 up.
+		skierSource.volume = skier.speed / 40.0f * GameManager.soundVolume;
 	}
 
 	public void ApplyTurnSound()

@@ -44,7 +44,7 @@ namespace GoogleMobileAds.Api
 		readonly string kind;
 		public event EventHandler<EventArgs> AdLoaded, AdOpened, AdClosing, AdClosed, AdLeftApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
-		bool loaded;
+		protected bool loaded;
 
 		protected Ad (string kind) { this.kind = kind; }
 
@@ -85,7 +85,12 @@ namespace GoogleMobileAds.Api
 			Open ();
 			Close ();
 		}
-		public void Destroy () { Print ("destroyed"); }
+		/// <summary>A destroyed ad is no longer loaded.</summary>
+		public void Destroy ()
+		{
+			loaded = false;
+			Print ("destroyed");
+		}
 	}
 }
 

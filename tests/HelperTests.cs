@@ -22,12 +22,11 @@ public class HelperTests
 	{
 		using var session = new Session ();
 		session.Run ("wait 0.02");
-		var expected = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (640f, 960f, 1f));
-		Assert.Equal (expected, GUI.matrix);
+		Assert.Equal (Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (1f, 1f, 1f)), GUI.matrix);
 		try {
 			Screen.width = 1920;
 			Screen.height = 1080;
-			Assert.Equal (expected, GameManager.AutoResize ());
+			Assert.Equal (Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (2f, 1.6875f, 1f)), GameManager.AutoResize ());
 		} finally {
 			Screen.width = 960;
 			Screen.height = 640;

@@ -80,18 +80,18 @@ public class MenuTests
 			Assert.Contains ("MusicSlider = 0.8", printed);
 			Assert.Contains ("cbAcceleration = False", printed);
 			Assert.Contains ("cbControllerMode = Tilt", printed);
-			Assert.Contains ("[audio] MusicManager plays music at 0.135", first.Run ("set MusicSlider 0.3"));
+			Assert.Contains ("[audio] MusicManager stops", first.Run ("set MusicSlider 0"));
 			first.Run ("set SoundSlider 0.6", "set cbAcceleration true", "set cbControllerMode Manual", "click BackOnClick", "wait 1");
 			Assert.Contains ("scene MainMenu", first.Run ("show"));
 		}
 		using var second = new Session (dataPath: data);
 		second.Run ("wait 1");
-		Assert.Equal (0.3f, GameManager.musicVolume);
+		Assert.Equal (0f, GameManager.musicVolume);
 		Assert.Equal (0.6f, GameManager.soundVolume);
 		Assert.True (GameManager.isAutomatic);
 		Assert.Equal (Enums.ControllerMode.Manual, GameManager.gameControllerMode);
 		string shown = second.Run ("click SettingsOnClick", "wait 1", "show");
-		Assert.Contains ("MusicSlider = 0.3", shown);
+		Assert.Contains ("[audio] MusicManager plays music at 0.135", second.Run ("set MusicSlider 0.3"));
 		Assert.Contains ("cbAcceleration = True", shown);
 		Assert.Contains ("cbControllerMode = Manual", shown);
 	}

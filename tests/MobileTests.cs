@@ -33,7 +33,9 @@ public class MobileTests
 	{
 		using var session = AndroidRun (Enums.ControllerMode.Tilt);
 		var wheel = Session.Skier.GetComponent<WheelCollider> ();
-		session.Run ("push Skier 0 0 20", "tilt 0.2", "wait 0.1");
+		session.Run ("tilt 0.2", "wait 0.02");
+		Assert.True (float.IsFinite (wheel.steerAngle) && wheel.steerAngle > 0f);
+		session.Run ("push Skier 0 0 20", "wait 0.1");
 		Assert.True (wheel.steerAngle > 0f);
 		session.Run ("tilt -0.2", "wait 0.1");
 		Assert.True (wheel.steerAngle < 0f);
@@ -103,6 +105,7 @@ public class MobileTests
 		Assert.Matches ("banner .* shown(.|\n)*interstitial .* shown", session.Run ("click PauseOnClick"));
 		Assert.Matches ("banner .* hidden", session.Run ("click ResumeOnClick", "wait 1"));
 		Assert.Matches ("banner .* shown(.|\n)*interstitial .* shown", session.Run ("enter DeadTrigger0", "wait 1"));
+		Assert.Matches ("destroyed(.|\n)*interstitial .* shown", session.Run ("click InterstitialDestroy", "click InterstitialShow", "wait 0.1"));
 	}
 
 	// Leaving the menu for Settings counts one, Settings' start another; past interstitialMax (2) it shows.

@@ -192,7 +192,7 @@ public class RunTests
 		Assert.Contains ("audioStart plays start", printed);
 		Assert.Contains ("MusicManager pauses", printed);
 		session.Run ("press UpArrow", "wait 3");
-		Assert.Equal (Session.Skier.speed / 40f, GameObject.Find ("audioSkier").audio.volume, 0.01);
+		Assert.Equal (Session.Skier.speed / 40f * GameManager.soundVolume, GameObject.Find ("audioSkier").audio.volume, 0.01);
 		printed = session.Run ("push Skier 0 0 30", "press LeftArrow", "wait 0.1");
 		Assert.Contains ("audioTurn plays turn", printed);
 	}

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -126,6 +127,13 @@ namespace UnityEngine
 
 		public void StartCoroutine (IEnumerator routine) { Engine.StartCoroutine (this, routine); }
 		public void StopCoroutine (IEnumerator routine) { Engine.routines.RemoveAll (r => r.routine == routine); }
+		/// <summary>The string forms run the named method; StopCoroutine (string) stops only what the string form started.</summary>
+		public void StartCoroutine (string methodName)
+		{
+			var method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Engine.StartCoroutine (this, (IEnumerator)method.Invoke (this, null), methodName);
+		}
+		public void StopCoroutine (string methodName) { Engine.routines.RemoveAll (r => r.owner == this && r.name == methodName); }
 		public void Invoke (string methodName, float time) { Engine.invokes.Add (new Engine.Pending (this, methodName, Engine.time + time)); }
 		public static void print (object message) { Engine.Log (message == null ? "Null" : message.ToString ()); }
 	}
