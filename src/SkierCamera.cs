@@ -24,7 +24,7 @@ public class SkierCamera : MonoBehaviour
 	void Start ()
 	{		
 		// Event mask 0 means this camera sends mouse events to no layer.
-		Camera.main.eventMask = (LayerMask)0;
+		Camera.main.eventMask = 0;
 	}
 
 	void Update ()

@@ -18,7 +18,7 @@ public class SmoothFollow : MonoBehaviour {
     useGUILayout = false;
 
     // target must be assigned before Awake runs, because its Skier component is looked up here.
-    skier = ((Transform)target).GetComponent<Skier>();
+    skier = target.GetComponent<Skier>();
   }
 
   void Start () 

@@ -13,7 +13,7 @@ public class SplashScreen : MonoBehaviour {
 	private void Start()
 	{
 		// Keeps the device screen from dimming while the game runs.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		StartCoroutine (StartScene ());
 	}
 
