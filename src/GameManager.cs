@@ -72,8 +72,8 @@ public static class GameManager
 	#region CONSTRUCTORS
 	static GameManager ()
 	{
-        // -1 equals SleepTimeout.NeverSleep, keeping the screen on while playing.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on while playing.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		gameState = Enums.GameState.start;
 		gameModeType = Enums.GameMode.slalom;
 
@@ -87,9 +87,8 @@ public static class GameManager
 		// Each screen axis is divided by its design axis, and the GUI is scaled by that ratio; for
 		// 1920x1080 the scale is (2, 1.6875), and the 960x640 design screen gives (1, 1).
 		var resizeRatio = new Vector2 ((float)Screen.width / ScreenWidth, (float)Screen.height / ScreenHeight);
-		var resizeMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(resizeRatio.x,
+		return Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(resizeRatio.x,
 			resizeRatio.y, 1));
-		return resizeMatrix;
 	}
 	public static void AdjustGraphicsQuality ()
 	{

@@ -578,8 +578,7 @@ public class Skier : MonoBehaviour
 	public void ShowBonus (int point)
 	{
 		bonus [bonusCounter].transform.localPosition = new Vector3 (thisTransform.position.x * 6f, bonus [bonusCounter].transform.localPosition.y + 100f, bonus [bonusCounter].transform.localPosition.z);
-		BonusDestroy bonusDest = bonusScript [bonusCounter];
-		bonusDest.point = point;
+		bonusScript [bonusCounter].point = point;
 		if (!bonus [bonusCounter].gameObject.activeSelf) {
 			NGUITools.SetActive (bonus [bonusCounter].gameObject, true);
 		}
