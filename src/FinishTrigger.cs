@@ -31,10 +31,10 @@ public class FinishTrigger : MonoBehaviour
 		if (collider.CompareTag ("Player")) {
 			// && binds tighter than ||, so level 1 passes with 15 flags and any level passes with
 			// 25; from level 2 on, 25 are needed.
-			bool isLevelOrSpeed1 = ((GameManager.level == 1) && (skier.flagCounter >= 15) || (skier.flagCounter >= 25));
+			bool isLevelPassed = ((GameManager.level == 1) && (skier.flagCounter >= 15) || (skier.flagCounter >= 25));
 			if (GameManager.gameModeType != GameMode.slalom)
-				isLevelOrSpeed1 = true;
-			if (isLevelOrSpeed1) {
+				isLevelPassed = true;
+			if (isLevelPassed) {
 				GameManager.level++;
 				GameManager.maxFlag = 25;
 				skier.flagCounter = 0;

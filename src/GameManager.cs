@@ -113,11 +113,11 @@ public static class GameManager
 			// Pixels over dpi give inches; 1536x2048 at 264 dpi is about 5.8 by 7.8, a 9.7 inch
 			// diagonal.
 			var width = Screen.width / Screen.dpi;
-			var heigth = Screen.height / Screen.dpi;
-			var curve = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(heigth, 2));
+			var height = Screen.height / Screen.dpi;
+			var diagonal = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(height, 2));
 			// A 6 inch diagonal or more counts as a tablet; a dpi of 0 gives infinity and so also
 			// counts.
-			if (curve >= 6)
+			if (diagonal >= 6)
 				isTablet = true;
 		}
         

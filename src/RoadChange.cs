@@ -20,21 +20,21 @@ public class RoadChange : MonoBehaviour {
         if (collider.CompareTag("Player"))
         {
             Vector3 newPos = parentObject.transform.position;
-            int one = 0, two = 0;
+            int nextRoad = 0, roadAfterNext = 0;
             // Roads follow 0, 1, 2, 0; any other roadNumber moves road 0 twice.
             switch (roadNumber)
             {
                 case 0:
-                    one = 1;
-                    two = 2;
+                    nextRoad = 1;
+                    roadAfterNext = 2;
                     break;
                 case 1:
-                    one = 2;
-                    two = 0;
+                    nextRoad = 2;
+                    roadAfterNext = 0;
                     break;
                 case 2:
-                    one = 0;
-                    two = 1;
+                    nextRoad = 0;
+                    roadAfterNext = 1;
                     break;
             }
 
@@ -42,10 +42,10 @@ public class RoadChange : MonoBehaviour {
             // ahead and 946 lower.
             newPos.y -= height;
             newPos.z += size;
-            levelManager.roads[one].transform.position = newPos;
+            levelManager.roads[nextRoad].transform.position = newPos;
             newPos.y -= height;
             newPos.z += size;
-            levelManager.roads[two].transform.position = newPos;
+            levelManager.roads[roadAfterNext].transform.position = newPos;
         }
 	}
 

@@ -176,12 +176,12 @@ public class Skier : MonoBehaviour
 		}
 
 		// '+' separates tutorial lines; every piece, the last included, is followed by a newline.
-		string[] howToPlayTicket = GameManager.mobileTiltTutorial.Split ('+');
-		StringBuilder howToPlayTicketString = new StringBuilder ();
-		foreach (string ticketStr in howToPlayTicket) {
-			howToPlayTicketString.Append (ticketStr + System.Environment.NewLine);
+		string[] tutorialLines = GameManager.mobileTiltTutorial.Split ('+');
+		StringBuilder tutorialText = new StringBuilder ();
+		foreach (string line in tutorialLines) {
+			tutorialText.Append (line + System.Environment.NewLine);
 		}
-		lblMobileTiltTutorialSprite.text = howToPlayTicketString.ToString ();
+		lblMobileTiltTutorialSprite.text = tutorialText.ToString ();
 
 		btnAndroidShare = (UIButton)GameObject.Find ("btnAndroidShare").GetComponent (typeof(UIButton));
 

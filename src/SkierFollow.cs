@@ -26,10 +26,10 @@ public class SkierFollow : MonoBehaviour
 			return;
 		}
 
-		Vector3 postion;
-		postion.x = target.position.x;
-		postion.y = target.position.y + 8f;
-		postion.z = target.transform.position.z + 15f;
-		thisTransform.position = postion;
+		Vector3 position;
+		position.x = target.position.x;
+		position.y = target.position.y + 8f;
+		position.z = target.transform.position.z + 15f;
+		thisTransform.position = position;
 	}
 }
