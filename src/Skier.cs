@@ -530,7 +530,7 @@ public class Skier : MonoBehaviour
 		// Score follows 50 per level plus 10 per 100 units of z travelled, and keeps the bonuses
 		// added on top. Example: level 2 and 1530 units give 100 + 150 = 250.
 		roadDistance = (int)Mathf.Round ((thisTransform.position.z - startZ) / 100f);
-		int distanceScore = (int)Mathf.Round (GameManager.level * 50 + roadDistance * 10);
+		int distanceScore = GameManager.level * 50 + roadDistance * 10;
 		score += distanceScore - oldDistanceScore;
 		oldDistanceScore = distanceScore;
 
